@@ -149,6 +149,7 @@ public class StageScript : MonoBehaviour {
 		if (cursorSound+1<song.Length)
 		{
 			soundPlayed = song[Mathf.RoundToInt((float)cursorSound)];
+			SoundEffectsHelper.Instance.MakePianoSound(soundPlayed);
 			cursorSound++;
 		}
 		else{
