@@ -34,10 +34,14 @@ public class GameTests
 
     void StartRound(int button) { Choose(button); Run("tap 300 875"); }
 
+    static Transform Lowest(Func<TilePressedScript, bool> which)
+    {
+        return UnityEngine.Object.FindObjectsOfType<TilePressedScript>().Where(which).OrderBy(t => t.transform.position.y).First().transform;
+    }
+
     string Tap(Func<TilePressedScript, bool> which)
     {
-        var tile = UnityEngine.Object.FindObjectsOfType<TilePressedScript>().Where(which).OrderBy(t => t.transform.position.y).First();
-        var p = Camera.main.WorldToScreenPoint(tile.transform.position);
+        var p = Camera.main.WorldToScreenPoint(Lowest(which).position);
         return Run("tap " + p.x + " " + p.y);
     }
 
@@ -190,14 +194,14 @@ public class GameTests
         Assert.Equal("", TapBlack());
         Assert.Null(Find<GameEndScript>());
         Run("tap 300 875");
-        var tile = UnityEngine.Object.FindObjectsOfType<TilePressedScript>().Where(t => t.isBlack).OrderBy(t => t.transform.position.y).First().transform;
+        var tile = Lowest(t => t.isBlack);
         TapBlack();
         Assert.True(tile.localScale.x > 0);
         Run("wait 0.2");
         Assert.Equal(0, tile.localScale.x);
 
         GlobalScript.Instance.tileAnimation = false;
-        tile = UnityEngine.Object.FindObjectsOfType<TilePressedScript>().Where(t => t.isBlack).OrderBy(t => t.transform.position.y).First().transform;
+        tile = Lowest(t => t.isBlack);
         TapBlack();
         Assert.Equal(0, tile.localScale.x);
     }
