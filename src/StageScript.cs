@@ -127,11 +127,11 @@ public class StageScript : MonoBehaviour {
 		print("setting random song");
 
 		// Picks 1 to the list length and retries until an enabled song comes up; if no song is
-		// enabled the recursion never ends.
+		// enabled the first pick is kept.
 		int maxlimit =FindObjectOfType<SongHandler>().songList.Length- 1;
 		int songCode = 1+Mathf.RoundToInt( UnityEngine.Random.value * maxlimit );
 		print ("random song get= "+songCode);
-		if (!FindObjectOfType<SongHandler>().getSongEnableNum(songCode-1))
+		if (!FindObjectOfType<SongHandler>().getSongEnableNum(songCode-1) && Array.IndexOf(FindObjectOfType<SongHandler>().getSongEnables(),true)>=0)
 		{
 			Debug.LogWarning("song "+songCode+" disabled, setting another random song");
 			setRandomSong();
@@ -146,7 +146,7 @@ public class StageScript : MonoBehaviour {
 	{
 		// Advances to the next note; at the end of the song a new random song is chosen and
 		// playback starts from the first note.
-		if (cursorSound+1<song.Length)
+		if (cursorSound<song.Length)
 		{
 			soundPlayed = song[Mathf.RoundToInt((float)cursorSound)];
 			SoundEffectsHelper.Instance.MakePianoSound(soundPlayed);

@@ -86,6 +86,11 @@ public class GameTests
         Run("tap 300 900", "wait 0.6");
         Assert.Equal(0, Camera.main.transform.position.y);
         Assert.Empty(Player.toggles);
+
+        // With every song off, a round still starts and its tiles play a song.
+        Run("tap 300 740", "wait 1.6", "tap 40 180", "tap 40 220", "tap 40 260", "tap 300 900", "wait 0.6", "tap 300 140", "wait 1.6", "tap 300 875");
+        Assert.Equal(new[] { false, false, false, false }, Find<SongHandler>().getSongEnables());
+        Assert.StartsWith("Sound: ComboSound", TapBlack());
     }
 
     [Fact]
