@@ -148,7 +148,7 @@ public class StageScript : MonoBehaviour {
 		// playback starts from the first note.
 		if (cursorSound<song.Length)
 		{
-			soundPlayed = song[Mathf.RoundToInt((float)cursorSound)];
+			soundPlayed = song[cursorSound];
 			SoundEffectsHelper.Instance.MakePianoSound(soundPlayed);
 			cursorSound++;
 		}
@@ -169,9 +169,9 @@ public class StageScript : MonoBehaviour {
 	{
 		Transform clone;
 		
-		clone=Instantiate(buttonStart) as Transform;
+		clone=Instantiate(buttonStart);
 		clone.transform.parent = tombolContainer.transform;
-		clone.position=new Vector2((0),(-3.73f));
+		clone.position=new Vector2(0,-3.73f);
 	}
 	
 	public void generateRowOfTile(float posY)
@@ -195,7 +195,7 @@ public class StageScript : MonoBehaviour {
 			else
 				clone = buttonWhite;
 			
-			clone=Instantiate(clone) as Transform;
+			clone=Instantiate(clone);
 			clone.transform.parent = tombolContainer.transform;
 			// Columns are 1.5 apart, centred on x = -2.25, -0.75, 0.75 and 2.25.
 			clone.position=new Vector3((-2.25f)+(j*1.5f),posY,z);
@@ -210,9 +210,9 @@ public class StageScript : MonoBehaviour {
 	{
 		Transform clone;
 		
-		clone=Instantiate(buttonEnd) as Transform;
+		clone=Instantiate(buttonEnd);
 		clone.transform.parent = tombolContainer.transform;
-		clone.position=new Vector2((0),(6.25f));
+		clone.position=new Vector2(0,6.25f);
 	}
 	
 	public void generateTopRowOfTile()
@@ -230,7 +230,7 @@ public class StageScript : MonoBehaviour {
 			float topMostRow = -6.0f;
 			
 			
-			tiles= FindObjectsOfType<TilePressedScript>() as TilePressedScript[] ;
+			tiles= FindObjectsOfType<TilePressedScript>();
 			foreach(TilePressedScript t in tiles){
 				
 				
@@ -256,7 +256,7 @@ public class StageScript : MonoBehaviour {
 		startGame=false;
 		
 		
-			tiles= FindObjectsOfType<TilePressedScript>() as TilePressedScript[] ;
+			tiles= FindObjectsOfType<TilePressedScript>();
 			foreach(TilePressedScript t in tiles){
 				if (t!=null)
 				{
