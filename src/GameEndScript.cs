@@ -31,9 +31,7 @@ public class GameEndScript : MonoBehaviour {
 		}
 		
 		//score
-		textUI=GlobalScript.Instance.textUI;
-
-		textUI=Instantiate(textUI);
+		textUI=Instantiate(GlobalScript.Instance.textUI);
 		textUI.transform.parent=transform;
 		textUI.transform.position = new Vector3 (transform.position.x,transform.position.y,transform.position.z-1);
 		textUI.fontSize=800;

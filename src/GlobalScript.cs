@@ -123,8 +123,7 @@ public class GlobalScript : MonoBehaviour {
 		// Finds the end panel and removes its "bgRed" child; this throws when no GameEndScript
 		// exists or the child is already gone.
 		if (gameType!=1)
-	    { GameEndScript ges=FindObjectOfType<GameEndScript>();
-		Destroy(ges.transform.Find("bgRed").gameObject);}
+		Destroy(FindObjectOfType<GameEndScript>().transform.Find("bgRed").gameObject);
 		
 		
 	}
@@ -160,8 +159,7 @@ public class GlobalScript : MonoBehaviour {
 			PlayerPrefs.SetFloat("BestTime",60);
 		}
 		
-		float value=PlayerPrefs.GetFloat("BestTime");
-		return value;
+		return PlayerPrefs.GetFloat("BestTime");
 	}
 	
 	public void setBestTime(float value)
@@ -204,8 +202,7 @@ public class GlobalScript : MonoBehaviour {
 	/// </summary>
 	public void createTextMesh(string text,Vector3 pos,int fontsize=250)
 	{
-		TextMesh tempText=textUI;
-		tempText=Instantiate(tempText);
+		TextMesh tempText=Instantiate(textUI);
 		tempText.transform.position=pos;
 		tempText.fontSize=fontsize;
 		tempText.text=text;

@@ -77,14 +77,12 @@ public class MenuButtonScript : MonoBehaviour {
 	
 	void showMoreWindows()
 	{
-		MoreMenuScript mms =	FindObjectOfType<MoreMenuScript>();
-		mms.showGUI=true;
+		FindObjectOfType<MoreMenuScript>().showGUI=true;
 	}
 	
 	void hideMoreWindows()
 	{
-		MoreMenuScript mms =	FindObjectOfType<MoreMenuScript>();
-		mms.showGUI=false;
+		FindObjectOfType<MoreMenuScript>().showGUI=false;
 	}
 	
 	void playGame()

@@ -39,13 +39,7 @@ public class SongHandler : MonoBehaviour {
 	//manual select song
 	public string[] selectSong(int value)
 	{
-		string[] songTiles;
-
-		string tempListConverted=songList[value-1].text;
-
-		char[] splitIdentifier ={'_'};
-		songTiles=tempListConverted.Split(splitIdentifier);
-		return songTiles;
+		return songList[value-1].text.Split('_');
 	}
 
 

@@ -60,8 +60,7 @@ public class StageScript : MonoBehaviour {
 		tileSize=2.5f;
 		
 		//UI
-		scoreUI=GlobalScript.Instance.textUI;
-		scoreUI=Instantiate(scoreUI);
+		scoreUI=Instantiate(GlobalScript.Instance.textUI);
 		scoreUI.transform.position= new Vector3(0 , 4.2f , -3);
 		scoreUI.text="0";
 		
@@ -82,7 +81,7 @@ public class StageScript : MonoBehaviour {
 		
 		// Builds rows 1 to 3 above the start tile, at y = -3.75 + 2.5j, that is -1.25, 1.25 and
 		// 3.75.
-		for ( int i=4,j=1;j<i;j++)
+		for ( int j=1;j<4;j++)
 		{
 			
 			generateRowOfTile(-3.75f+(j*tileSize));
@@ -296,11 +295,9 @@ public class StageScript : MonoBehaviour {
 				{
 					timerCustom=0;
 					stopGame();
-					Transform gameOverInterfacePrefab = GlobalScript.Instance.gameOverInterfacePrefab;
-					Instantiate (gameOverInterfacePrefab);
+					Instantiate (GlobalScript.Instance.gameOverInterfacePrefab);
 					
-					Main_Menu mm = FindObjectOfType<Main_Menu>();
-					mm.switchMenu();
+					FindObjectOfType<Main_Menu>().switchMenu();
 					
 				}
 				scoreUI.text= System.Math.Round(timerCustom,2)+"''";
