@@ -69,38 +69,38 @@ public class GlobalScript : MonoBehaviour {
 	{
 		// Each mode from 2 to 5 keeps its own stored best, created as 0 on first read; classic
 		// mode and unknown types return 0.
-		float h=0;
+		float highScore=0;
 		
 		if (gameType==2)
 		{
 			if(!PlayerPrefs.HasKey("HighScoreArcade") ){
 				PlayerPrefs.SetFloat("HighScoreArcade",0);
 			}
-			h=PlayerPrefs.GetFloat("HighScoreArcade");
+			highScore=PlayerPrefs.GetFloat("HighScoreArcade");
 			
 		}else if (gameType==3)
 		{
 			if(!PlayerPrefs.HasKey("HighScoreFree") ){
 				PlayerPrefs.SetFloat("HighScoreFree",0);
 			}
-			h=PlayerPrefs.GetFloat("HighScoreFree");
+			highScore=PlayerPrefs.GetFloat("HighScoreFree");
 		}else if (gameType==4)
 		{
             
 			if(!PlayerPrefs.HasKey("HighScoreZen") ){
 				PlayerPrefs.SetFloat("HighScoreZen",0);
 			}
-			h=PlayerPrefs.GetFloat("HighScoreZen");
+			highScore=PlayerPrefs.GetFloat("HighScoreZen");
 		}else if (gameType==5)
 		{
             
 			if(!PlayerPrefs.HasKey("HighScoreRelay") ){
 				PlayerPrefs.SetFloat("HighScoreRelay",0);
 			}
-			h=PlayerPrefs.GetFloat("HighScoreRelay");
+			highScore=PlayerPrefs.GetFloat("HighScoreRelay");
 		}
 		
-		return h;
+		return highScore;
 	}
 	
 	public void setHighScore(float value)

@@ -9,12 +9,12 @@ public class MenuButtonScript : MonoBehaviour {
 	public bool relayMode;
 	public bool moreButton;
 	
-	private MenuScript theStage;
+	private MenuScript theMenu;
 
 	// Use this for initialization
 	void Start () {
         // Needs a MenuScript in the scene; OnMouseUp reads its onMore flag.
-        theStage = FindObjectOfType<MenuScript>();
+        theMenu = FindObjectOfType<MenuScript>();
 
 		// The added collider is what lets Unity send the mouse events below to this object.
 		gameObject.AddComponent<BoxCollider2D>();
@@ -31,16 +31,16 @@ public class MenuButtonScript : MonoBehaviour {
        
 		if (moreButton)
 		{
-			if (theStage.onMore)
+			if (theMenu.onMore)
 			{
 				hideMoreWindows();
 				// Returns the camera to the main menu at y=0.
 				LeanTween.move(Camera.main.gameObject,new Vector2(0,0),0.5f).setEase(LeanTweenType.easeOutSine);
-				theStage.onMore=false;
+				theMenu.onMore=false;
 			} else {
 				// The song list only appears once the camera has reached y=-10.
 				LeanTween.move(Camera.main.gameObject,new Vector2(0,-10),0.5f).setEase(LeanTweenType.easeOutSine).setOnComplete(showMoreWindows);
-				theStage.onMore=true;
+				theMenu.onMore=true;
 			}
 			
 		}else{

@@ -5,7 +5,7 @@ public class MoreMenuScript : MonoBehaviour {
 	public bool showGUI;
 	public GUISkin testGUIskin;
 	
-	SongHandler song;
+	SongHandler songHandler;
 
 	// Use this for initialization
 	void Start () {
@@ -14,7 +14,7 @@ public class MoreMenuScript : MonoBehaviour {
 		GlobalScript.Instance.createTextMesh("Song List",new Vector3(-1.2f,-5.75f,-1),250);
 		GlobalScript.Instance.createTextMesh("Options",new Vector3(-1.2f,-10.8f,-1),250);
 		
-		song = FindObjectOfType<SongHandler>();
+		songHandler = FindObjectOfType<SongHandler>();
 			
 	}
 	
@@ -24,21 +24,21 @@ public class MoreMenuScript : MonoBehaviour {
 			
 			// Sizes come from screen height, so the rows fit any resolution: row i sits at 2.5/20
 			// of the height plus i/25 of it.
-			for ( int i = 0; i < song.songList.Length; i++ ) {
+			for ( int i = 0; i < songHandler.songList.Length; i++ ) {
 				
 				testGUIskin.customStyles[0].fontSize = Screen.height/40;
 				testGUIskin.customStyles[0].padding.left = Screen.width/10;
 				
 				// Writes each toggle back on every GUI pass, so the enabled flags always match the
 				// checkboxes.
-				song.setSongEnables( i, GUI.Toggle(
+				songHandler.setSongEnables( i, GUI.Toggle(
 					new Rect( 
 						30,
 	                    2.5f * Screen.height/20 + (Screen.height/25) * i,
 						Screen.width/18,
 						Screen.height/28f),
-					    song.getSongEnableNum(i),
-					    song.getSongNameNum(i),
+					    songHandler.getSongEnableNum(i),
+					    songHandler.getSongNameNum(i),
 						testGUIskin.customStyles[0])
 						);
 

@@ -40,7 +40,7 @@ public class SoundEffectsHelper : MonoBehaviour
 	public AudioClip ErrorSound;
 
     /// <summary>
-    /// Never used in the shown code.
+    /// Never used.
     /// </summary>
     private static Dictionary<string, int> ar;
 	
